@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum BeastState
+{
+    sleep,
+    walk,
+    idle,
+    chase
+}

@@ -1,0 +1,6 @@
+public enum BeastAnger
+{
+    sleepy,
+    angry,
+    rampage
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum Segment
+{
+    topLeft,
+    topRight,
+    botLeft,
+    botRight
+}

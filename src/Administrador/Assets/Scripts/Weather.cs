@@ -1,0 +1,7 @@
+public enum Weather
+{
+    none,
+    rockBoost,
+    sciBoost,
+    papBoost
+}

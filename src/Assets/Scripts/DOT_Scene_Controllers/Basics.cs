@@ -1,0 +1,23 @@
+using UnityEngine;
+using DG.Tweening;
+
+
+public class Basics : MonoBehaviour
+{
+
+    public Transform cubeA;
+    public Transform cubeB;
+
+    void Start()
+    {
+        DOTween.Init(false, true, LogBehaviour.ErrorsOnly);
+
+        // tweening with chains
+        cubeA.DOMove(new Vector3(-2, 2, 0), 1)
+        .SetRelative()
+        .SetLoops(-1, LoopType.Yoyo);
+
+        // and using the variant of the To() tweening shortcut
+        DOTween.To(()=>cubeB.position,x=> cubeB.position = x, new Vector3(-2,2,0), 1).SetRelative().SetLoops(-1,LoopType.Yoyo);
+    }
+}

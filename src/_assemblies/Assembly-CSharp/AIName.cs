@@ -1,0 +1,13 @@
+enum AIName
+{
+  steve,
+  jack,
+  mike,
+  john,
+  neo,
+  blue,
+  red,
+  aldo,
+  joni,
+  leo
+}

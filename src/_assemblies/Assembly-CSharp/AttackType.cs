@@ -1,0 +1,6 @@
+public enum AttackType
+{
+  rock,
+  paper,
+  scissor,
+}
