@@ -2,13 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum BeastState
-{
-    idle,
-    walk,
-    chase
-}
-
 public enum BeastAnger
 {
     sleepy,

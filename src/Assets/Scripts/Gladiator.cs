@@ -119,7 +119,7 @@ public class Gladiator : MonoBehaviour
 
     public void ChangeAttacks(string att)
     {
-
+        SetAttackList(att);
     }
 
     public void Fall()

@@ -196,6 +196,7 @@ public class GladiatorManager : MonoBehaviour
             gladiatorsDict[name] = g;
             instance.gladiators.Add(g);
             instance.gladiators[instance.gladiators.Count - 1].transform.position = new Vector3(Random.Range(-3f, 3f), Random.Range(-3f, 3f), 0);
+            RefreshGladiatorComposition();
         }
     }
 
@@ -205,7 +206,6 @@ public class GladiatorManager : MonoBehaviour
         result.gameObject.name = name;
         result.SetAttackList(s);
 
-        RefreshGladiatorComposition();
         return result;
     }
 

@@ -1,6 +1,0 @@
-public enum BeastAnger
-{
-    sleepy,
-    angry,
-    rampage
-}
