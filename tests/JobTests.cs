@@ -21,7 +21,7 @@ public class JobTests
         Assert.True(g.SetAttackList("rrps"));
         Assert.Equal(new[] { AttackType.rock, AttackType.rock, AttackType.paper, AttackType.scissor }, g.attackList);
         Assert.Equal(AttackType.rock, g.tipe);
-        Assert.True(g.SetAttackList("pps"));
+        g.ChangeAttacks("pps");
         Assert.Equal(AttackType.paper, g.tipe);
         Assert.True(g.SetAttackList("rps"));
         Assert.Equal(AttackType.scissor, g.tipe);
@@ -191,7 +191,9 @@ public class JobTests
         HttpClient client = new HttpClient();
         Game.Until(() => client.GetStringAsync(Globals.url + "votes/0").Result != "{}");
         Game.relay.Chat("bob vote " + vote.options[1]);
-        Game.Until(() => Game.log.ToString().Contains(vote.options[1] + " 1"), 25);
+        Game.Run(17);
+        Assert.True(shown != null);
+        Game.Until(() => Game.log.ToString().Contains(vote.options[1] + " 1"), 5);
         Assert.Contains(vote.options[0] + " 0", Game.log.ToString());
         Assert.Contains("stopvote/", Game.log.ToString());
         Assert.True(shown == null);

@@ -40,8 +40,9 @@ namespace ChatRelay
 
         public static void Main(string[] args)
         {
-            Relay relay = new Relay(args.Length > 0 ? int.Parse(args[0]) : 5080);
-            Console.WriteLine("Chat relay on http://127.0.0.1:" + (args.Length > 0 ? args[0] : "5080") + "/, type <user> <message>");
+            int port = args.Length > 0 ? int.Parse(args[0]) : 5080;
+            Relay relay = new Relay(port);
+            Console.WriteLine("Chat relay on http://127.0.0.1:" + port + "/, type <user> <message>");
             string line;
             while ((line = Console.ReadLine()) != null)
             {
