@@ -40,6 +40,7 @@ public static class Scenes
         new GameObject("ChatRetriever", typeof(ChatRetriever));
         new GameObject("VoteEffectManager", typeof(VoteEffectManager));
 
+        // The frames run the scripts in the order they are made here: LeaderBoard's Update before NickViewer's.
         GameObject canvas = new GameObject("Canvas", typeof(RectTransform));
         LeaderBoard leaderBoard = UI<LeaderBoard>("LeaderBoard", canvas, 700, 400);
         leaderBoard.textNames = new Text[7];

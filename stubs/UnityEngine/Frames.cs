@@ -15,7 +15,7 @@ namespace UnityEngine
         internal static List<GameObject> doomed = new List<GameObject>();
 
         // Runs one frame: the bodies move, the coroutines go on, each new MonoBehaviour starts, then each updates,
-        // then what was destroyed goes.
+        // then what was destroyed goes; the scripts run in the order that they were made.
         public static void Step(float deltaTime)
         {
             Time.deltaTime = deltaTime;
