@@ -103,9 +103,13 @@ namespace UnityEngine
                 {
                     Text text = c as Text;
                     Image image = c as Image;
-                    if (c is SpriteRenderer || image != null && image.sprite != null && image.color.a > 0)
+                    if (c is SpriteRenderer)
                     {
-                        drawn = image != null ? image.sprite.name : string.Empty;
+                        drawn = string.Empty;
+                    }
+                    else if (image != null && image.sprite != null && image.color.a > 0)
+                    {
+                        drawn = image.sprite.name;
                     }
                     else if (text != null && !string.IsNullOrEmpty(text.text))
                     {
