@@ -72,6 +72,14 @@ public class JobTests
         Assert.False(GladiatorManager.gladiatorsDict.ContainsKey("bob"));
         Assert.Equal(new[] { AttackType.paper, AttackType.paper }, alice.attackList);
         Assert.Equal(AttackType.paper, alice.tipe);
+
+        // A poll that fails leaves the polling going.
+        string url = Globals.url;
+        Globals.url = url + "down/";
+        Game.Run(6);
+        Globals.url = url;
+        Game.relay.Chat("dave join s");
+        Game.Until(() => GladiatorManager.gladiatorsDict.ContainsKey("dave"));
     }
 
     // A tie makes both parry; the winner attacks and the loser is knocked back, further when the weather boosts.
@@ -176,6 +184,14 @@ public class JobTests
         {
             Assert.Equal(Gladiators.Count(g => (int)g.tipe == i).ToString(), composition[i].text);
         }
+
+        for (int i = 0; i < 5; i++)
+        {
+            GladiatorManager.NewJoin("s", "late" + i);
+        }
+        Gladiators[8].killCount = 3;
+        Game.Run(Game.Dt);
+        Assert.Equal("late4", LeaderBoard.instance.textNames[0].text);
     }
 
     [Fact]
@@ -183,7 +199,8 @@ public class JobTests
     {
         GameObject canvas = Game.Arena();
         VoteUIElem shown = canvas.GetComponentInChildren<VoteUIElem>();
-        Vote vote = canvas.GetComponentInChildren<VoteGenerator>().generatedVotes.list[0];
+        VoteGenerator generator = canvas.GetComponentInChildren<VoteGenerator>();
+        Vote vote = generator.generatedVotes.list[0];
         Assert.Equal(vote.question, shown.question.text);
         Assert.Equal(string.Join("\n", vote.options), shown.option.text);
         Assert.Equal("00:19", shown.time.text);
@@ -203,5 +220,8 @@ public class JobTests
         Input.Press("k");
         Game.Until(() => Game.log.ToString().Contains(vote.options[1]), 3);
         Assert.Contains(vote.options[1] + " 1", Game.log.ToString());
+
+        generator.votes.list.ForEach(v => v.options.Add("why not?"));
+        Game.Until(() => client.GetStringAsync(Globals.url + "votes/0").Result.Contains("why not?"), 10);
     }
 }

@@ -41,7 +41,14 @@ public class ChatRetriever : MonoBehaviour
 
         yield return www;
 
-        commands = JsonConvert.DeserializeObject<List<Command>>(www.text);
+        try
+        {
+            commands = JsonConvert.DeserializeObject<List<Command>>(www.text) ?? new List<Command>();
+        }
+        catch (JsonException)
+        {
+            commands = new List<Command>();
+        }
 
         if(commands.Count != 0)
         {

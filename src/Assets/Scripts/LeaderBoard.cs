@@ -46,7 +46,7 @@ public class LeaderBoard : MonoBehaviour
 
             if (ranking.Count > 7)
             {
-                break;
+                ranking.RemoveAt(ranking.Count - 1);
             }
         }
 

@@ -86,7 +86,7 @@ public class VoteGenerator : MonoBehaviour
     IEnumerator StartVote(int id, Vote vote)
     {
         Debug.Log(Globals.url + "startvote/" + id + "/" + JsonConvert.SerializeObject(vote.options));
-        WWW www = new WWW(Globals.url + "startvote/" + id + "/" + JsonConvert.SerializeObject(vote.options));
+        WWW www = new WWW(Globals.url + "startvote/" + id + "/" + System.Uri.EscapeDataString(JsonConvert.SerializeObject(vote.options)));
         yield return www;
     }
     IEnumerator StopVote()
