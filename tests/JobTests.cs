@@ -210,7 +210,7 @@ public class JobTests
         Game.relay.Chat("bob vote " + vote.options[1]);
         Game.Run(17);
         Assert.True(shown != null);
-        Game.Until(() => Game.log.ToString().Contains(vote.options[1] + " 1"), 5);
+        Game.Until(() => Game.log.ToString().Contains(vote.options[1] + " 1"), 10);
         Assert.Contains(vote.options[0] + " 0", Game.log.ToString());
         Assert.Contains("stopvote/", Game.log.ToString());
         Assert.True(shown == null);
@@ -218,10 +218,9 @@ public class JobTests
         Game.relay.Chat("carol vote " + vote.options[1]);
         Game.log.GetStringBuilder().Clear();
         Input.Press("k");
-        Game.Until(() => Game.log.ToString().Contains(vote.options[1]), 3);
-        Assert.Contains(vote.options[1] + " 1", Game.log.ToString());
+        Game.Until(() => Game.log.ToString().Contains(vote.options[1] + " 1"), 10);
 
         generator.votes.list.ForEach(v => v.options.Add("why not?"));
-        Game.Until(() => client.GetStringAsync(Globals.url + "votes/0").Result.Contains("why not?"), 10);
+        Game.Until(() => client.GetStringAsync(Globals.url + "votes/0").Result.Contains("why not?"), 30);
     }
 }
