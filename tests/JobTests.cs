@@ -20,11 +20,11 @@ public class JobTests
 
         Assert.True(g.SetAttackList("rrps"));
         Assert.Equal(new[] { AttackType.rock, AttackType.rock, AttackType.paper, AttackType.scissor }, g.attackList);
-        Assert.Equal(AttackType.rock, g.tipe);
+        Assert.Equal(AttackType.rock, g.type);
         g.ChangeAttacks("pps");
-        Assert.Equal(AttackType.paper, g.tipe);
+        Assert.Equal(AttackType.paper, g.type);
         Assert.True(g.SetAttackList("rps"));
-        Assert.Equal(AttackType.scissor, g.tipe);
+        Assert.Equal(AttackType.scissor, g.type);
 
         Assert.False(g.SetAttackList(""));
         Assert.False(g.SetAttackList("rpx"));
@@ -71,7 +71,7 @@ public class JobTests
         Assert.Single(Gladiators, g => g.name == "alice");
         Assert.False(GladiatorManager.gladiatorsDict.ContainsKey("bob"));
         Assert.Equal(new[] { AttackType.paper, AttackType.paper }, alice.attackList);
-        Assert.Equal(AttackType.paper, alice.tipe);
+        Assert.Equal(AttackType.paper, alice.type);
 
         // A poll that fails leaves the polling going.
         string url = Globals.url;
@@ -182,7 +182,7 @@ public class JobTests
         Text[] composition = canvas.GetComponentInChildren<CompositionUI>().text;
         for (int i = 0; i < 3; i++)
         {
-            Assert.Equal(Gladiators.Count(g => (int)g.tipe == i).ToString(), composition[i].text);
+            Assert.Equal(Gladiators.Count(g => (int)g.type == i).ToString(), composition[i].text);
         }
 
         for (int i = 0; i < 5; i++)

@@ -20,7 +20,7 @@ public class Beast : MonoBehaviour
     private float idleTime;
 
     private BeastState state = BeastState.idle;
-    private BeastBehaviour currentBehavour;
+    private BeastBehaviour currentBehaviour;
 
     void Awake()
     {
@@ -30,22 +30,22 @@ public class Beast : MonoBehaviour
     void Start()
     {
         transform.localRotation = Quaternion.Euler(302, 0, 0);
-        currentBehavour = BehavAngry;
+        currentBehaviour = BehavAngry;
     }
 
     void Update()
     {
         chaseCooldown = Mathf.Max(0, chaseCooldown - Time.deltaTime);
-        currentBehavour();
+        currentBehaviour();
     }
 
     public void ChangeBehaviour(BeastAnger b)
     {
         switch (b)
         {
-            case BeastAnger.sleepy: currentBehavour = BehavSleep; break;
-            case BeastAnger.angry: currentBehavour = BehavAngry; break;
-            case BeastAnger.rampage: currentBehavour = BehavRampage; break;
+            case BeastAnger.sleepy: currentBehaviour = BehavSleep; break;
+            case BeastAnger.angry: currentBehaviour = BehavAngry; break;
+            case BeastAnger.rampage: currentBehaviour = BehavRampage; break;
         }
     }
 

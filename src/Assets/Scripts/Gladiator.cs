@@ -16,7 +16,7 @@ public class Gladiator : MonoBehaviour
     public Gladiator prevTarget;
     public AttackType currentAttack;
     public Segment currentSegment;
-    public AttackType tipe;
+    public AttackType type;
 
     private Color typeColor = new Color(1f, 1f, 1f);
     private Animator animator;
@@ -282,17 +282,17 @@ public class Gladiator : MonoBehaviour
             }
 
 
-            tipe = AttackType.scissor;
+            type = AttackType.scissor;
             if (rocks > papers)
             {
                 if (rocks > scissors)
                 {
-                    tipe = AttackType.rock;
+                    type = AttackType.rock;
                 }
             }
             else if (papers > scissors)
             {
-                tipe = AttackType.paper;
+                type = AttackType.paper;
             }
         }
         else

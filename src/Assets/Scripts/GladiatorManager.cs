@@ -60,7 +60,7 @@ public class GladiatorManager : MonoBehaviour
             typeComposition = new int[3];
             foreach (Gladiator g in instance.gladiators)
             {
-                typeComposition[(int)g.tipe]++;
+                typeComposition[(int)g.type]++;
             }
         }
     }
