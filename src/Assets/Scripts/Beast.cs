@@ -154,7 +154,7 @@ public class Beast : MonoBehaviour
             }
 
             float distance = Vector3.Distance(target.transform.position, transform.position);
-            if (Vector3.Distance(target.transform.position, transform.position) > MIN_FIGHT_DIST)
+            if (distance > MIN_FIGHT_DIST)
             {
                 //Chasing...
                 transform.position = Vector3.MoveTowards(transform.position, target.transform.position, Mathf.Min(MVMNT_SPEED * Time.deltaTime, distance - MIN_FIGHT_DIST + 0.001f));

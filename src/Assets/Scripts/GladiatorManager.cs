@@ -159,8 +159,7 @@ public class GladiatorManager : MonoBehaviour
             Vector3 pos = gladiators[i].transform.position;
             if (!(pos.x > -cut.x) || !(pos.x < cut.x) || !(pos.y > -cut.y) || !(pos.y < cut.y))
             {
-                Gladiator g = gladiators[i];
-                g.Fall();
+                gladiators[i].Fall();
             }
             else
             {
